@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class CameraRotator : MonoBehaviour
+{
+    public int                  currentAngle;
+
+    [SerializeField]
+    private float               rotationSpeed;
+
+    public Vector3[]            rotationAngles = new Vector3[]
+    {
+        Vector3.zero
+    };
+
+    void LateUpdate ()
+    {
+        transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(rotationAngles[currentAngle]), Time.fixedDeltaTime * rotationSpeed);
+    }
+}

@@ -1,0 +1,141 @@
+using UnityEngine;
+
+public class CharacterWeapons : MonoBehaviour
+{
+    private     CharacterParts          charParts;
+    private     CharacterController     charControll;
+
+    public      bool                    usedWeapon;
+
+    public      Weapon                  weapon;
+    public      bool                    findWeapon;
+
+    public      Transform               target;
+    public      CharacterParams         targetParams;
+
+    private     GameObject[]            players;
+    private     GameObject[]            weapons;
+
+
+    private     GameObject              weaponObj;
+
+    void Start()
+    {
+        charParts       = GetComponent<CharacterParts>();
+        charControll    = GetComponent<CharacterController>();
+    }
+
+    public void FixedUpdate()
+    {
+        if(target != null)
+        {
+			if(weapon != null)
+			{
+				Vector3 dir = -(charParts.rightHandUpper.transform.position - target.transform.position).normalized;
+				charParts.rightHandUpper.AddForceAtPosition(dir * 250, charParts.rightHandUpper.transform.position - charParts.rightHandUpper.transform.up);
+				charParts.spineUpper.AddForce(-dir * 255);
+			}
+
+            if(targetParams != null && targetParams.isDeath)
+                target = null;
+        }
+
+        GetTarget();
+        
+    }
+
+    // Target on game characters
+    private void GetTarget()
+    {
+        if(players == null)
+        {
+            players = GameObject.FindGameObjectsWithTag("Player");
+        }
+        if(weapons == null)
+        {
+            weapons = GameObject.FindGameObjectsWithTag("Weapon");
+        }
+
+        if(!usedWeapon && !findWeapon)
+        {
+            if(weapons.Length > 0)
+            {
+                if(!findWeapon)
+                {
+                    findWeapon = true;
+                    weaponObj = weapons[Random.Range(0, weapons.Length)];
+
+                    if(weaponObj.GetComponent<Weapon>().used)
+                        weaponObj = null;
+                }
+                if(findWeapon)
+                {
+                    if(weaponObj != null)
+                    {
+                        target = weaponObj.transform;
+                        return;
+                    }
+                }
+            }
+        }
+        else
+        {
+            target = null;
+            findWeapon = false;
+        }               
+
+        if(charControll.isAI && target == null)
+        {
+            GameObject p  = players[UnityEngine.Random.Range(0, players.Length)];
+            CharacterParams entityData = p.GetComponent<CharacterParams>();
+
+            if(p.gameObject == this.gameObject)
+                return;
+
+            if(entityData.isDeath)
+                return;
+            
+            Rigidbody2D head = p.GetComponent<CharacterParts>().head;
+
+            target = head.transform;
+            targetParams = entityData;
+        }
+        else
+        {
+            if(!charControll.isAI)
+            {
+                GameObject p = null;
+                CharacterParams enet = null;
+                GameObject objs = null;
+
+                float d = 10000.0f;
+
+                foreach (var entity in players)
+                {
+                    CharacterParams entityData = entity.GetComponent<CharacterParams>();
+
+                    if(entity.gameObject == this.gameObject)
+                        continue;
+
+                    if(entityData.isDeath)
+                        continue;
+
+                    Rigidbody2D head = entity.GetComponent<CharacterParts>().head;
+
+                    float dt = UnityEngine.Vector3.Distance(transform.position, head.transform.position);
+
+                    if(dt < d)
+                    {
+                        d = dt;
+                        p = entity.gameObject;
+                        enet = entityData;
+                        objs = head.gameObject;
+                    }
+                }
+                
+                if(p != null)
+                    target = objs.transform;
+            }
+        }
+    }
+}

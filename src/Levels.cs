@@ -1,0 +1,41 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Levels : MonoBehaviour {
+	[SerializeField] private GameObject levelsContent;
+	[SerializeField] private GameObject halloweenLevels;
+
+
+	private void Awake () {
+		CloseLevels ();
+		LoadLevels ();
+	}
+
+	public void LoadLevels () {
+		int levels = PlayerPrefs.GetInt ("OpenedLevels");
+		for (int i = 0; i < levels + 1; i++) {
+			Transform currL = levelsContent.transform.GetChild (i);
+			currL.GetComponent<Button>().interactable = true;
+		}
+
+		int levelsHalloween = PlayerPrefs.GetInt ("HOpenedLevels");
+		for (int i = 0; i < levelsHalloween + 1 && i < halloweenLevels.transform.childCount; i++) {
+			Transform currL = halloweenLevels.transform.GetChild (i);
+			currL.GetComponent<Button> ().interactable = true;
+		}
+	}
+
+	public void CloseLevels () {
+		int l1 = levelsContent.transform.childCount;
+		for (int i = 0; i < l1; i++) {
+			Transform currL = levelsContent.transform.GetChild (i);
+			currL.GetComponent<Button>().interactable = false;
+		}
+
+		int l2 = halloweenLevels.transform.childCount;
+		for (int i = 0; i < l2; i++) {
+			Transform currL = halloweenLevels.transform.GetChild (i);
+			currL.GetComponent<Button> ().interactable = false;
+		}
+	}
+}
