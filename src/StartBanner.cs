@@ -11,7 +11,8 @@ using System.Collections;
 
 public class StartBanner : MonoBehaviour
 {
-    private const string bannersURL = "https://banners.example/banners.txt";
+    [SerializeField]
+    private string bannersURL = "https://banners.example/banners.txt";
     [SerializeField]
     private GameObject banner;
     [SerializeField]

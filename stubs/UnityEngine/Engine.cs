@@ -51,6 +51,7 @@ namespace UnityEngine
             foreach (GameObject go in world.ToArray())
             {
                 go.destroyed = true;
+                go.components.ForEach(c => c.destroyed = true);
             }
             world.Clear();
             destroyQueue.Clear();

@@ -1,0 +1,44 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Boots the start with a preferences file of its own and drives it through typed commands.
+public abstract class Host : IDisposable
+{
+    protected readonly StringWriter console = new StringWriter();
+    private readonly TextWriter realConsole = Console.Out;
+
+    protected Host()
+    {
+        PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "ragdoll-tests", "PlayerPrefs.txt");
+        PlayerPrefs.DeleteAll();
+        Console.SetOut(console);
+    }
+
+    public void Dispose() => Console.SetOut(realConsole);
+
+    protected void Boot() => Program.Boot();
+
+    protected void Run(params string[] commands)
+    {
+        foreach (string command in commands)
+        {
+            string output = Program.Command(command);
+            Assert.False(output.Contains("no active object"), command + ": " + output);
+        }
+    }
+
+    protected static GameObject Find(string name) => Engine.Objects().First(g => g.name == name);
+
+    protected static T Find<T>(string name) => Find(name).GetComponent<T>();
+
+    protected static string Scene => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
+
+    protected void EnterRound()
+    {
+        Boot();
+        Run("click Play", "wait 1.5");
+    }
+}
