@@ -73,7 +73,7 @@ public class CharacterController : MonoBehaviour
 
                 if(retargetDelay > 10.0f)
                 {
-                    target = null;
+                    characterWeapons.target = null;
                     retargetDelay = 0.0f;
                 }
 

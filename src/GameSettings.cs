@@ -392,6 +392,10 @@ public class GameSettings : MonoBehaviour
 
     public void ShowBanner()
     {
+        if (AdmobHelper.instance != null)
+        {
+            AdmobHelper.instance.ShowBanner();
+        }
     }
 
 

@@ -7,17 +7,22 @@ using Xunit;
 // Boots the start with a preferences file of its own and drives it through typed commands.
 public abstract class Host : IDisposable
 {
-    protected readonly StringWriter console = new StringWriter();
-    private readonly TextWriter realConsole = Console.Out;
+    protected readonly StringWriter console = new StringWriter(), errors = new StringWriter();
+    private readonly TextWriter realConsole = Console.Out, realErrors = Console.Error;
 
     protected Host()
     {
         PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "ragdoll-tests", "PlayerPrefs.txt");
         PlayerPrefs.DeleteAll();
         Console.SetOut(console);
+        Console.SetError(errors);
     }
 
-    public void Dispose() => Console.SetOut(realConsole);
+    public void Dispose()
+    {
+        Console.SetOut(realConsole);
+        Console.SetError(realErrors);
+    }
 
     protected void Boot() => Program.Boot();
 

@@ -114,7 +114,9 @@ public class MenuTests : Host
         Assert.Equal((800, 600, true), (Screen.width, Screen.height, Screen.fullScreen));
         Assert.False(GameSettings.Instance.effects);
 
+        AdmobHelper.instance.HideBanner();
         Engine.Quit();
+        Assert.True(AdmobHelper.instance.bannerView.shown);
         PlayerPrefs.Reload();
         Boot();
         Run("wait 1", "click SettingsButton", "wait 1.1");

@@ -41,6 +41,19 @@ public class RoundTests : Host
     }
 
     [Fact]
+    public void BotsRetargetAfterTenSecondsAndKeepMoving()
+    {
+        EnterRound();
+        Run("wait 13");
+        CharacterWeapons bot = Find<CharacterWeapons>("Bot3");
+        Vector2 before = bot.GetComponent<CharacterParts>().head.position;
+        Run("wait 0.5");
+        Assert.DoesNotContain("NullReferenceException", errors.ToString());
+        Assert.NotNull(bot.target);
+        Assert.NotEqual(before, bot.GetComponent<CharacterParts>().head.position);
+    }
+
+    [Fact]
     public void RoundEndsAfterThirtySecondsWithAFullScreenAdEveryFourthRound()
     {
         PlayerPrefs.SetInt("Rounds", 4);
