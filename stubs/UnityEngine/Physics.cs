@@ -15,7 +15,22 @@ namespace UnityEngine
         public float gravityScale = 1;
         public Vector2 velocity;
         public float angularVelocity;
-        public bool isKinematic;
+        private bool kinematic;
+
+        // A body made kinematic stops; from then on it moves only with its transform.
+        public bool isKinematic
+        {
+            get => kinematic;
+            set
+            {
+                kinematic = value;
+                if (value)
+                {
+                    velocity = Vector2.zero;
+                    angularVelocity = 0;
+                }
+            }
+        }
 
         public Vector2 position
         {
