@@ -52,6 +52,24 @@ public class PhysicsTests : Host
     }
 
     [Fact]
+    public void GunsWaitTwoSecondsThenFireAtTheirRate()
+    {
+        EnterRound();
+        Rigidbody2D gun = Find<Rigidbody2D>("Gun2");
+        gun.position = Parts("Bot3").rightHandLower.position;
+        Run("wait 0.5");
+        Assert.False(gun.GetComponent<Weapon>().used);
+
+        Run("wait 1.5");
+        gun.position = Parts("Bot3").rightHandLower.position;
+        Run("wait 0.1");
+        Assert.Same(gun.GetComponent<Weapon>(), Find<CharacterWeapons>("Bot3").weapon);
+        int shots = Find<ParticleSystem>("Gun2Flash").playCount;
+        Run("wait 0.9");
+        Assert.Equal(shots + 3, Find<ParticleSystem>("Gun2Flash").playCount);
+    }
+
+    [Fact]
     public void StickMovesThePlayerSwingsItsLegsAndPushWaitsForItsFill()
     {
         StartRoundWithStillBots();
@@ -69,6 +87,11 @@ public class PhysicsTests : Host
         Assert.True(Find<UnityEngine.UI.Image>("PushFill").fillAmount < 0.1f);
         Run("click Push");
         Assert.True(Find<CharacterController>("Player").pushDelay > 0.1f);
+
+        Vector3 camera = Find("Main Camera").transform.position;
+        Parts("Player").head.velocity += new Vector2(80, 0);
+        Run("wait 0.1");
+        Assert.NotEqual(camera, Find("Main Camera").transform.position);
     }
 
     [Fact]
@@ -77,14 +100,10 @@ public class PhysicsTests : Host
         StartRoundWithStillBots();
         Rigidbody2D head = Parts("Player").head;
         CharacterController player = Find<CharacterController>("Player");
-        Run("wait 0.5");
-        Vector3 camera = Find("Main Camera").transform.position;
-        Run("key Space");
+        Run("wait 0.5", "key Space");
         Assert.False(player.allowJump);
         Assert.True(head.velocity.y > 5);
-        Run("wait 0.1");
-        Assert.NotEqual(camera, Find("Main Camera").transform.position);
-        Run("wait 0.5", "key Space");
+        Run("wait 0.6", "key Space");
         Assert.False(player.allowJump);
         Assert.True(head.velocity.y < 5);
         Run("wait 3.5");
@@ -112,6 +131,13 @@ public class PhysicsTests : Host
         Assert.Equal(1, ActiveCopies("LQBlood(Clone)"));
         Assert.Same(atBot, PoolManager.SpawnObject(prefab));
         Run("wait 2.1");
+        Assert.Equal(0, ActiveCopies("Sparks(Clone)"));
+
+        GameSettings.Instance.effects = false;
+        atBot.transform.position = new Vector3(-15, 1, 0);
+        atBot.GetComponent<Rigidbody2D>().velocity = new Vector2(0, -40);
+        Run("wait 0.2");
+        Assert.False(atBot.activeSelf);
         Assert.Equal(0, ActiveCopies("Sparks(Clone)"));
     }
 

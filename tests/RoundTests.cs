@@ -41,6 +41,21 @@ public class RoundTests : Host
     }
 
     [Fact]
+    public void ChaserWandersThenChasesThePlayer()
+    {
+        EnterRound();
+        Transform chaser = Find("Chaser").transform.Find("Head");
+        Transform player = Find<CharacterParts>("Player").head.transform;
+        float closest = float.MaxValue;
+        for (int i = 0; i < 50; i++)
+        {
+            Run("wait 0.2");
+            closest = System.Math.Min(closest, Vector3.Distance(chaser.position, player.position));
+        }
+        Assert.True(closest < 2);
+    }
+
+    [Fact]
     public void BotsRetargetAfterTenSecondsAndKeepMoving()
     {
         EnterRound();
