@@ -141,18 +141,7 @@ namespace UnityEngine.UI
         private bool on;
         public UnityEvent<bool> onValueChanged = new UnityEvent<bool>();
 
-        public bool isOn
-        {
-            get => on;
-            set
-            {
-                if (on != value)
-                {
-                    on = value;
-                    onValueChanged.Invoke(value);
-                }
-            }
-        }
+        public bool isOn { get => on; set => ValueEvents.Set(ref on, value, onValueChanged); }
     }
 
     public class Dropdown : MonoBehaviour
@@ -160,18 +149,7 @@ namespace UnityEngine.UI
         private int selected;
         public UnityEvent<int> onValueChanged = new UnityEvent<int>();
 
-        public int value
-        {
-            get => selected;
-            set
-            {
-                if (selected != value)
-                {
-                    selected = value;
-                    onValueChanged.Invoke(value);
-                }
-            }
-        }
+        public int value { get => selected; set => ValueEvents.Set(ref selected, value, onValueChanged); }
     }
 
     public class Slider : MonoBehaviour
@@ -179,16 +157,18 @@ namespace UnityEngine.UI
         private float current;
         public UnityEvent<float> onValueChanged = new UnityEvent<float>();
 
-        public float value
+        public float value { get => current; set => ValueEvents.Set(ref current, value, onValueChanged); }
+    }
+
+    internal static class ValueEvents
+    {
+        // Sets a control's value and raises its event only when the value changes, as Unity does.
+        internal static void Set<T>(ref T field, T value, UnityEvent<T> changed)
         {
-            get => current;
-            set
+            if (!EqualityComparer<T>.Default.Equals(field, value))
             {
-                if (current != value)
-                {
-                    current = value;
-                    onValueChanged.Invoke(value);
-                }
+                field = value;
+                changed.Invoke(value);
             }
         }
     }
