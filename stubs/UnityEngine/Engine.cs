@@ -20,7 +20,6 @@ namespace UnityEngine
         internal static readonly List<Action> nextFrame = new List<Action>();
         internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         internal static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
-        internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         internal static string pendingScene;
         internal static string activeScene = string.Empty;
         private static int holding;
@@ -31,8 +30,6 @@ namespace UnityEngine
         public static void RegisterScene(string name, Action build) => scenes[name] = build;
 
         public static void SetLayerName(int layer, string name) => layerNames[layer] = name;
-
-        public static void SetAxis(string axisName, float value) => axes[axisName] = value;
 
         public static GameObject RegisterPrefab(string path, Action<GameObject> build)
         {
@@ -59,7 +56,6 @@ namespace UnityEngine
             invokes.Clear();
             nextFrame.Clear();
             pressed.Clear();
-            axes.Clear();
             Physics2D.ignored.Clear();
             Physics2D.touching.Clear();
             Resources.assets.Clear();

@@ -91,7 +91,8 @@ namespace UnityEngine
     public static class Input
     {
         public static bool GetKeyDown(KeyCode key) => Engine.pressed.Contains(key);
-        public static float GetAxis(string axisName) => Engine.axes.TryGetValue(axisName, out float v) ? v : 0;
+        // No host has a keyboard axis: the game reads the on-screen stick.
+        public static float GetAxis(string axisName) => 0;
     }
 
     public static class Application
