@@ -147,9 +147,9 @@ public class PhysicsTests : Host
         EnterRound();
         Run("wait 1");
         Color color = Find<CharacterColor>("Bot1").characterColor;
-        Rigidbody2D gun = Find<Rigidbody2D>("Gun");
-        gun.position = Parts("Bot1").head.position + new Vector2(0, 0.9f);
-        gun.velocity = new Vector2(0, -30);
+        Rigidbody2D chaser = Find("Chaser").GetComponentInChildren<Rigidbody2D>();
+        chaser.position = Parts("Bot1").head.position + new Vector2(0, 1.2f);
+        chaser.velocity = new Vector2(0, -30);
         Run("wait 0.02");
         Assert.Equal(199, Find<CharacterParams>("Bot1").health);
         SpriteRenderer head = Parts("Bot1").head.GetComponent<SpriteRenderer>();

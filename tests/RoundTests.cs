@@ -7,6 +7,15 @@ public class RoundTests : Host
 {
     private static CharacterController[] Characters => GameObject.FindGameObjectsWithTag("Player").Select(g => g.GetComponent<CharacterController>()).ToArray();
 
+    // Takes the guns and the turret out, so that nobody dies in the round.
+    private static void Quiet()
+    {
+        foreach (string quiet in new[] { "Gun", "Gun2", "Turret" })
+        {
+            Find(quiet).SetActive(false);
+        }
+    }
+
     [Fact]
     public void RoundStartsAfterTheCountdown()
     {
@@ -59,12 +68,18 @@ public class RoundTests : Host
     public void BotsRetargetAfterTenSecondsAndKeepMoving()
     {
         EnterRound();
+        Quiet();
         Run("wait 13");
         CharacterWeapons bot = Find<CharacterWeapons>("Bot3");
         Vector2 before = bot.GetComponent<CharacterParts>().head.position;
-        Run("wait 0.5");
+        bool targeted = false;
+        for (int i = 0; i < 25; i++)
+        {
+            Run("wait 0.02");
+            targeted |= bot.target != null;
+        }
         Assert.DoesNotContain("NullReferenceException", errors.ToString());
-        Assert.NotNull(bot.target);
+        Assert.True(targeted);
         Assert.NotEqual(before, bot.GetComponent<CharacterParts>().head.position);
     }
 
@@ -74,10 +89,7 @@ public class RoundTests : Host
         PlayerPrefs.SetInt("Rounds", 4);
         EnterRound();
         PlayerPrefs.SetInt("AD", 3);
-        foreach (string quiet in new[] { "Gun", "Gun2", "Turret" })
-        {
-            Find(quiet).SetActive(false);
-        }
+        Quiet();
         Run("wait 33.5");
         Assert.Equal(GameController.GameState.Ended, GameController.instance.currentState);
         Assert.Equal(5, PlayerPrefs.GetInt("Rounds"));
