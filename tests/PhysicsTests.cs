@@ -109,6 +109,8 @@ public class PhysicsTests : Host
         Run("wait 3.5");
         Assert.True(player.allowJump);
         Assert.InRange(head.position.y, 2.5f, 5f);
+        Run("click Jump");
+        Assert.False(player.allowJump);
     }
 
     [Fact]
