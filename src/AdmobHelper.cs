@@ -53,11 +53,15 @@ public class AdmobHelper : MonoBehaviour {private const string appId = "ca-app-p
 		AdRequest request = new AdRequest.Builder().Build();
 		rewardBasedVideo.LoadAd(request, videoBlock);
 		// With autoShow, a handler on OnAdLoaded shows the video as soon as loading finishes.
+		rewardBasedVideo.OnAdLoaded -= ShowLoadedVideo;
 		if (autoShow) {
-			rewardBasedVideo.OnAdLoaded += (object sender, EventArgs e) => {
-				rewardBasedVideo.Show();
-				};
+			rewardBasedVideo.OnAdLoaded += ShowLoadedVideo;
 		}
+	}
+
+	private void ShowLoadedVideo(object sender, EventArgs e)
+	{
+		rewardBasedVideo.Show();
 	}
 
 	public void RequestAD()
@@ -79,7 +83,6 @@ public class AdmobHelper : MonoBehaviour {private const string appId = "ca-app-p
 
 	public void HideBanner()
 	{
-		bannerView.Destroy();
 		bannerView.Hide();
 	}
 

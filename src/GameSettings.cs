@@ -140,14 +140,14 @@ public class GameSettings : MonoBehaviour
     {
         try
         {
+            Screen.fullScreen = fullScreen;
+            OnLanguage(language);
             bloodUI.isOn = blood;
             bulletTimeUI.isOn = bulletTime;
             rainUI.isOn = rain;
             xRayUI.isOn = xRay;
             difficultUI.value = (int)difficult;
             languageUI.value = language;
-            Screen.fullScreen = fullScreen;
-            OnLanguage(language);
 
             hqBloodUI.isOn = hqBlood;
             hqWaterUI.isOn = hqWater;
@@ -380,13 +380,11 @@ public class GameSettings : MonoBehaviour
 
     public void OnDestroy()
     {
-        Application.CancelQuit();
         ShowBanner();
     }
 
     public void OnApplicationQuit()
     {
-        Application.CancelQuit();
         ShowBanner();
     }
 

@@ -13,7 +13,7 @@ public class Levels : MonoBehaviour {
 
 	public void LoadLevels () {
 		int levels = PlayerPrefs.GetInt ("OpenedLevels");
-		for (int i = 0; i < levels + 1; i++) {
+		for (int i = 0; i < levels + 1 && i < levelsContent.transform.childCount; i++) {
 			Transform currL = levelsContent.transform.GetChild (i);
 			currL.GetComponent<Button>().interactable = true;
 		}

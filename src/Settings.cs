@@ -39,12 +39,14 @@ public class Settings : MonoBehaviour
     /// Normal color of the Game button, used as the restored color for every tab button.
     /// </summary>
     private Color normalColor;
+    private Color highlightedColor;
 
     private void Awake()
     {
         // Read before the first ChangePanel tints the Game button gray, so the cached value is the
         // untinted color.
         normalColor = gameButton.colors.normalColor;
+        highlightedColor = gameButton.colors.highlightedColor;
         // Opens the default tab before any listener exists; because activedPanel is still null,
         // the cleanup steps are skipped.
         ChangePanel(SettingsPanel.Game);
@@ -70,6 +72,7 @@ public class Settings : MonoBehaviour
             // activedButton.colors in place would have no effect.
             ColorBlock block = activedButton.colors;
             block.normalColor = normalColor;
+            block.highlightedColor = highlightedColor;
             activedButton.colors = block;
         }
 

@@ -37,6 +37,10 @@ public class StartBanner : MonoBehaviour
         PlayerPrefs.SetInt("Banner", 1);
         WWW www = new WWW(bannersURL);
         yield return www;
+        if (www.bytes.Length < 3)
+        {
+            yield break;
+        }
         // Decodes the downloaded bytes as UTF-8, leaving out the final three bytes.
         string str = System.Text.Encoding.UTF8.GetString(www.bytes, 0, www.bytes.Length - 3);
         // Each entry is separated by "---"; empty pieces are dropped and each piece is trimmed, so

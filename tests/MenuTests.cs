@@ -44,7 +44,6 @@ public class MenuTests : Host
         Assert.Equal("Ann", Find<InputField>("Nickname").text);
         Assert.Equal("7", Find<Text>("Coins").text);
         Assert.Equal("3", Find<Text>("Rounds").text);
-        Assert.Contains("banner destroyed", console.ToString());
         Assert.Contains("banner requested", console.ToString());
         Assert.False(Find<Button>("Video").interactable);
         Assert.Equal("Hide", Find<Animator>("Video").stateName);
@@ -147,6 +146,9 @@ public class MenuTests : Host
         Button[] levels = Find("LevelsContent").GetComponentsInChildren<Button>();
         Assert.Equal(new[] { true, true, true, false, false }, levels.Take(5).Select(b => b.interactable));
         Assert.Equal(new[] { true, false, false }, Find("HalloweenLevels").GetComponentsInChildren<Button>().Select(b => b.interactable));
+        PlayerPrefs.SetInt("OpenedLevels", levels.Length);
+        Find<Levels>("LevelsPanel").LoadLevels();
+        Assert.All(levels, b => Assert.True(b.interactable));
 
         Run("click Level2");
         Assert.NotNull(Find<RawImage>("LoadingImage").texture);
@@ -185,10 +187,15 @@ public class MenuTests : Host
         Run("wait 2", "click Video", "wait 0.1");
         Assert.False(ads.rewardBasedVideo.IsLoaded());
         Assert.Equal(2, console.ToString().Split("showing RewardBasedVideoAd").Length - 1);
+        ads.RequestVideo(false);
+        Run("wait 0.1");
+        Assert.True(ads.rewardBasedVideo.IsLoaded());
 
         ads.ShowBanner();
         Assert.True(ads.bannerView.shown);
         ads.HideBanner();
         Assert.False(ads.bannerView.shown);
+        ads.ShowBanner();
+        Assert.True(ads.bannerView.shown);
     }
 }

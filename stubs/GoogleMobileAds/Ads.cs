@@ -104,7 +104,5 @@ namespace GoogleMobileAds.Api
             shown = false;
             Debug.Log("Ads: banner hidden " + adUnitId);
         }
-
-        public void Destroy() => Debug.Log("Ads: banner destroyed " + adUnitId);
     }
 }

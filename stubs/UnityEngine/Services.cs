@@ -101,10 +101,6 @@ namespace UnityEngine
 
         public static void Quit() => Engine.quitRequested = true;
 
-        public static void CancelQuit()
-        {
-        }
-
         public static void OpenURL(string url) => Console.WriteLine("OpenURL: " + url);
 
         // Writes the screen, superSize times larger, as a PNG file.
