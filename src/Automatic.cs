@@ -101,11 +101,10 @@ public class Automatic : Weapon
         }
 
         //Recoil:
-        parentRb.AddForce((transform.right + Vector3.up) * recoil); //Add hand force
+        parentRb.AddForce(((transform.localScale.x > 0 ? -transform.right : transform.right) + Vector3.up) * recoil); //Add hand force
 
-        // The angle is taken from the bullet's position minus transform.right times bulletSpeed,
-        // not from its velocity.
-        Vector3 diff = bullet.transform.position - transform.right * bulletSpeed; //Bullet rotation
+        // The angle is taken from the direction of the bullet force.
+        Vector3 diff = transform.localScale.x > 0 ? transform.right : -transform.right; //Bullet rotation
         // Atan2 returns radians and Rad2Deg converts them, giving a rotation around the screen
         // axis.
         float rotZ = Mathf.Atan2(diff.y, diff.x) * Mathf.Rad2Deg;

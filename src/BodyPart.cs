@@ -53,8 +53,8 @@ public class BodyPart : MonoBehaviour {
 			// Bodies slower than 20 units per second do no damage.
 			if (collision.rigidbody.velocity.magnitude < 20)
 				return;
-			if (allowDamage) {
-				// Stopping first restarts the flash instead of running two fades at once.
+			if (allowDamage && allowGetDamage) {
+				// Stopping first keeps only one fade running.
 				StopAllCoroutines ();
 				StartCoroutine (Damage ());
 

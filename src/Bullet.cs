@@ -27,8 +27,8 @@ public class Bullet : MonoBehaviour
                 // Placed half a normal length away from the contact point, along the surface
                 // normal.
                 sparks.transform.position = collision.contacts[0].point + (collision.contacts[0].normal / 2); //Get collision position
-                // The contact point is used as the forward direction and the normal as up.
-                sparks.transform.rotation = Quaternion.LookRotation(collision.contacts[0].point, collision.contacts[0].normal); //Get collision rotation
+                // Turned in the screen plane, with the surface normal as up.
+                sparks.transform.rotation = Quaternion.LookRotation(Vector3.forward, collision.contacts[0].normal); //Get collision rotation
             }
         }
         else

@@ -56,11 +56,11 @@ public class CharacterWeapons : MonoBehaviour
             weapons = GameObject.FindGameObjectsWithTag("Weapon");
         }
 
-        if(!usedWeapon && !findWeapon)
+        if(!usedWeapon)
         {
             if(weapons.Length > 0)
             {
-                if(!findWeapon)
+                if(!findWeapon || weaponObj == null)
                 {
                     findWeapon = true;
                     weaponObj = weapons[Random.Range(0, weapons.Length)];
@@ -78,7 +78,7 @@ public class CharacterWeapons : MonoBehaviour
                 }
             }
         }
-        else
+        else if(findWeapon)
         {
             target = null;
             findWeapon = false;

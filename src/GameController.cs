@@ -115,8 +115,8 @@ public class GameController : MonoBehaviour
 
     IEnumerator IStartGame()
     {
-        timer.Play(3);
-        yield return new WaitForSeconds(3);
+        timer.Play(startDelay);
+        yield return new WaitForSeconds(startDelay);
         Time.timeScale = 1f;
         gameUI.SetActive(true);
 

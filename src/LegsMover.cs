@@ -16,7 +16,7 @@ public class LegsMover : MonoBehaviour
 	
 	// Анимируем ноги, заставляя комбинированную силу колебаться на горизонтали и быть постоянной на вертикали 
 	// (Скрипт работает только при движении игрока)
-	void Update ()
+	void FixedUpdate ()
     {
 		if(characterController.inMove)
         {

@@ -63,7 +63,7 @@ public class Turret : MonoBehaviour {
 			rig.AddForce (shootingPos.up * bulletSpeed);
 		}
 
-		Vector3 dif = bullet.transform.position - shootingPos.right * bulletSpeed;
+		Vector3 dif = transform.localScale.x > 0 ? -shootingPos.up : shootingPos.up;
 		float rotation_z = Mathf.Atan2 (dif.y, dif.x) * Mathf.Rad2Deg;
 
 		rig.transform.rotation = Quaternion.AngleAxis (rotation_z, Vector3.forward);

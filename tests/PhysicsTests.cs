@@ -8,6 +8,8 @@ public class PhysicsTests : Host
 
     private static int ActiveCopies(string name) => Engine.Objects().Count(g => g.name == name);
 
+    private static Transform NewestBullet() => Engine.Objects().Last(g => g.name == "Bullet(Clone)").transform;
+
     private static void Move(string character, Vector2 delta)
     {
         foreach (Rigidbody2D part in Find(character).GetComponentsInChildren<Rigidbody2D>())
@@ -67,6 +69,11 @@ public class PhysicsTests : Host
         int shots = Find<ParticleSystem>("Gun2Flash").playCount;
         Run("wait 0.9");
         Assert.Equal(shots + 3, Find<ParticleSystem>("Gun2Flash").playCount);
+
+        Transform gunTransform = gun.transform;
+        gun.GetComponent<Automatic>().Shoot();
+        Vector3 flight = gunTransform.localScale.x > 0 ? gunTransform.right : -gunTransform.right;
+        Assert.True(Vector3.Distance(flight, NewestBullet().right) < 0.01f);
     }
 
     [Fact]
@@ -79,6 +86,11 @@ public class PhysicsTests : Host
         float swing = leg.velocity.x;
         Run("wait 0.1");
         Assert.NotEqual(swing, leg.velocity.x);
+        Run("click Pause");
+        Vector2 paused = leg.velocity;
+        Run("wait 0.1");
+        Assert.Equal(paused, leg.velocity);
+        Run("click Resume");
 
         Run("wait 1.5", "drag Stick -100 0");
         float x = Parts("Player").spineUpper.position.x;
@@ -154,6 +166,12 @@ public class PhysicsTests : Host
         chaser.velocity = new Vector2(0, -30);
         Run("wait 0.02");
         Assert.Equal(199, Find<CharacterParams>("Bot1").health);
+        chaser.position = new Vector2(-15, 8);
+        Run("wait 0.02");
+        chaser.position = Parts("Bot1").head.position + new Vector2(0, 1.2f);
+        chaser.velocity = new Vector2(0, -30);
+        Run("wait 0.02");
+        Assert.Equal(199, Find<CharacterParams>("Bot1").health);
         SpriteRenderer head = Parts("Bot1").head.GetComponent<SpriteRenderer>();
         Assert.True(head.color.r > 0.9f && head.color.g < 0.2f && head.color.b < 0.2f);
         Run("wait 2.5");
@@ -198,6 +216,8 @@ public class PhysicsTests : Host
 
         Run("wait 2.6");
         Assert.True(Find<ParticleSystem>("TurretFlash").playCount > 0);
+        Find<Turret>("Turret").Shoot();
+        Assert.True(Vector3.Distance(-Find("TurretMuzzle").transform.up, NewestBullet().right) < 0.01f);
     }
 
     [Fact]

@@ -34,19 +34,36 @@ public class RoundTests : Host
     }
 
     [Fact]
-    public void BotsGoForAFreeWeaponOrALivingCharacter()
+    public void BotsKeepGoingForTheirFreeWeaponThenKeepOneLivingCharacter()
     {
         EnterRound();
-        Run("wait 2.9");
+        Find("Turret").SetActive(false);
+        while (GameController.instance.currentState != GameController.GameState.InGame)
+        {
+            Run("wait 0.02");
+        }
+        Find<CharacterController>("Bot1").enabled = Find<CharacterController>("Bot2").enabled = false;
+        Run("wait 0.1");
         CharacterWeapons bot = Find<CharacterWeapons>("Bot3");
-        bool weapon = false, character = false;
+        Transform weapon = bot.target;
+        Assert.Equal("Weapon", weapon.tag);
         for (int i = 0; i < 20; i++)
         {
             Run("wait 0.02");
-            weapon |= bot.target != null && bot.target.tag == "Weapon";
-            character |= bot.target != null && bot.target.name == "Head" && bot.target.root != bot.transform;
+            Assert.Same(weapon, bot.target);
         }
-        Assert.True(weapon && character);
+
+        Weapon gun = new[] { Find<Weapon>("Gun"), Find<Weapon>("Gun2") }.First(w => !w.used);
+        gun.OnTrigger(bot.GetComponent<CharacterParts>().rightHandLower.gameObject);
+        Run("wait 0.2");
+        Assert.Same(gun, bot.weapon);
+        Transform character = bot.target;
+        Assert.True(character.name == "Head" && character.root != bot.transform);
+        for (int i = 0; i < 20; i++)
+        {
+            Run("wait 0.02");
+            Assert.Same(character, bot.target);
+        }
     }
 
     [Fact]

@@ -85,20 +85,23 @@ namespace UnityEngine
         public static void Frame()
         {
             Time.realtimeSinceStartup += FrameTime;
-            Time.deltaTime = FrameTime * Time.timeScale;
+            float frameDelta = Time.deltaTime = FrameTime * Time.timeScale;
             foreach (Action action in nextFrame.ToArray())
             {
                 nextFrame.Remove(action);
                 action();
             }
             fixedAccumulator += Time.deltaTime;
+            // As in the engine, deltaTime reads the fixed step inside FixedUpdate.
             while (fixedAccumulator >= Time.fixedDeltaTime * 0.999f)
             {
                 fixedAccumulator -= Time.fixedDeltaTime;
+                Time.deltaTime = Time.fixedDeltaTime;
                 Broadcast("FixedUpdate");
                 Physics2D.Step();
                 Resume(true);
             }
+            Time.deltaTime = frameDelta;
             Time.time += Time.deltaTime;
             Broadcast("Update");
             Resume(false);
