@@ -100,11 +100,12 @@ public class Automatic : Weapon
             rb.AddForce(-transform.right * bulletSpeed);
         }
 
-        //Recoil:
-        parentRb.AddForce(((transform.localScale.x > 0 ? -transform.right : transform.right) + Vector3.up) * recoil); //Add hand force
-
-        // The angle is taken from the direction of the bullet force.
+        // The direction of the bullet force: the recoil goes against it and the bullet turns along it.
         Vector3 diff = transform.localScale.x > 0 ? transform.right : -transform.right; //Bullet rotation
+
+        //Recoil:
+        parentRb.AddForce((-diff + Vector3.up) * recoil); //Add hand force
+
         // Atan2 returns radians and Rad2Deg converts them, giving a rotation around the screen
         // axis.
         float rotZ = Mathf.Atan2(diff.y, diff.x) * Mathf.Rad2Deg;
