@@ -46,4 +46,14 @@ public abstract class Host : IDisposable
         Boot();
         Run("click Play", "wait 1.5");
     }
+
+    // Enters a round and runs it until the countdown has ended.
+    protected void StartRound()
+    {
+        EnterRound();
+        while (GameController.instance.currentState != GameController.GameState.InGame)
+        {
+            Run("wait 0.02");
+        }
+    }
 }

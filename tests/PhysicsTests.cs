@@ -20,11 +20,7 @@ public class PhysicsTests : Host
 
     private void StartRoundWithStillBots()
     {
-        EnterRound();
-        while (GameController.instance.currentState != GameController.GameState.InGame)
-        {
-            Run("wait 0.02");
-        }
+        StartRound();
         foreach (string bot in new[] { "Bot1", "Bot2", "Bot3" })
         {
             Find<CharacterController>(bot).enabled = false;

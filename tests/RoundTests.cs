@@ -36,12 +36,8 @@ public class RoundTests : Host
     [Fact]
     public void BotsKeepGoingForTheirFreeWeaponThenKeepOneLivingCharacter()
     {
-        EnterRound();
+        StartRound();
         Find("Turret").SetActive(false);
-        while (GameController.instance.currentState != GameController.GameState.InGame)
-        {
-            Run("wait 0.02");
-        }
         Find<CharacterController>("Bot1").enabled = Find<CharacterController>("Bot2").enabled = false;
         Run("wait 0.1");
         CharacterWeapons bot = Find<CharacterWeapons>("Bot3");
