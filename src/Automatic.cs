@@ -125,7 +125,7 @@ public class Automatic : Weapon
 
             owner = player; //Write player info!
             CharacterParts parts = owner.transform.root.GetComponent<CharacterParts>(); //Get parts
-            CharacterWeapons chracterWeapons = owner.transform.root.GetComponent<CharacterWeapons>(); //Get weapons system
+            CharacterWeapons characterWeapons = owner.transform.root.GetComponent<CharacterWeapons>(); //Get weapons system
 
             transform.position = parts.rightHandUpper.transform.position; //Set weapon position
             transform.rotation = parts.rightHandUpper.transform.rotation; //Set weapon rotation
@@ -145,8 +145,8 @@ public class Automatic : Weapon
             allowShoot = true;
             pickUpTrigger.SetActive(false);
 
-            chracterWeapons.weapon = this; //Set weapon on character
-            chracterWeapons.usedWeapon = true;
+            characterWeapons.weapon = this; //Set weapon on character
+            characterWeapons.usedWeapon = true;
         }
     }
 

@@ -3,7 +3,7 @@ using UnityEngine;
 public class CharacterWeapons : MonoBehaviour
 {
     private     CharacterParts          charParts;
-    private     CharacterController     charControll;
+    private     CharacterController     charController;
 
     public      bool                    usedWeapon;
 
@@ -22,7 +22,7 @@ public class CharacterWeapons : MonoBehaviour
     void Start()
     {
         charParts       = GetComponent<CharacterParts>();
-        charControll    = GetComponent<CharacterController>();
+        charController  = GetComponent<CharacterController>();
     }
 
     public void FixedUpdate()
@@ -84,7 +84,7 @@ public class CharacterWeapons : MonoBehaviour
             findWeapon = false;
         }               
 
-        if(charControll.isAI && target == null)
+        if(charController.isAI && target == null)
         {
             GameObject p  = players[UnityEngine.Random.Range(0, players.Length)];
             CharacterParams entityData = p.GetComponent<CharacterParams>();
@@ -102,13 +102,13 @@ public class CharacterWeapons : MonoBehaviour
         }
         else
         {
-            if(!charControll.isAI)
+            if(!charController.isAI)
             {
                 GameObject p = null;
                 CharacterParams enet = null;
-                GameObject objs = null;
+                GameObject nearestHead = null;
 
-                float d = 10000.0f;
+                float minDistance = 10000.0f;
 
                 foreach (var entity in players)
                 {
@@ -122,19 +122,19 @@ public class CharacterWeapons : MonoBehaviour
 
                     Rigidbody2D head = entity.GetComponent<CharacterParts>().head;
 
-                    float dt = UnityEngine.Vector3.Distance(transform.position, head.transform.position);
+                    float distance = UnityEngine.Vector3.Distance(transform.position, head.transform.position);
 
-                    if(dt < d)
+                    if(distance < minDistance)
                     {
-                        d = dt;
+                        minDistance = distance;
                         p = entity.gameObject;
                         enet = entityData;
-                        objs = head.gameObject;
+                        nearestHead = head.gameObject;
                     }
                 }
                 
                 if(p != null)
-                    target = objs.transform;
+                    target = nearestHead.transform;
             }
         }
     }

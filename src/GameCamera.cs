@@ -4,20 +4,20 @@ public class GameCamera : MonoBehaviour
 {
     private Camera  cam;
     private Vector3 savePos;
-    private Vector3 savePos2;
+    private Vector3 startPos;
     
     private void Awake()
     {
         cam = GetComponent<Camera>();
 
         savePos = transform.position;   
-        savePos2 = savePos;
+        startPos = savePos;
     }
 
     public void Update()
     {
         transform.position = Vector3.Lerp(transform.position, savePos, Time.deltaTime * 5);
-        savePos = Vector3.Lerp(savePos, savePos2, Time.deltaTime * 5);
+        savePos = Vector3.Lerp(savePos, startPos, Time.deltaTime * 5);
 
 		if(Input.GetKeyDown(KeyCode.Space))
 		{

@@ -5,8 +5,8 @@ public class LegsMover : MonoBehaviour
 {
     Rigidbody2D rb;
     CharacterController characterController;
-    float timera;
-    bool timerASwap;
+    float swing;
+    bool swingBack;
 
     void Awake ()
     {
@@ -20,23 +20,23 @@ public class LegsMover : MonoBehaviour
     {
 		if(characterController.inMove)
         {
-            if (timerASwap)
+            if (swingBack)
             {
-                timera -= Time.deltaTime * 25;
-                if (timera < -2)
+                swing -= Time.deltaTime * 25;
+                if (swing < -2)
                 {
-                    timerASwap = false;
+                    swingBack = false;
                 }
             } else
             {
-                timera += Time.deltaTime * 25;
-                if (timera > 2)
+                swing += Time.deltaTime * 25;
+                if (swing > 2)
                 {
-                    timerASwap = true;
+                    swingBack = true;
                 }
             }
 
-            rb.AddForce(new Vector2(timera * 200, -200));
+            rb.AddForce(new Vector2(swing * 200, -200));
         }
 	}
 }

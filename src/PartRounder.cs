@@ -17,14 +17,14 @@ public class PartRounder : MonoBehaviour {
 		Vector3 eulerAngles = transform.eulerAngles;
 		transform.eulerAngles = Vector3.zero;
 
-		Color lol = GetComponent<SpriteRenderer> ().color;
+		Color color = GetComponent<SpriteRenderer> ().color;
 
 		upper = (GameObject)Instantiate (Resources.Load ("Rounded_Part"));
 		upper.transform.localScale = new Vector3 (transform.localScale.x, transform.localScale.x, transform.localScale.x);
 		upper.transform.position = transform.position + Vector3.up * (transform.localScale.y / 4f);
 		upper.transform.SetParent (transform);
 		upperSprite = upper.GetComponent<SpriteRenderer> ();
-		upperSprite.color = lol;
+		upperSprite.color = color;
 		Physics2D.IgnoreCollision (upper.GetComponent<Collider2D> (), GetComponent<Collider2D> ());
 		if (!upperCollision)
 			upper.GetComponent<CircleCollider2D> ().enabled = false;
@@ -35,7 +35,7 @@ public class PartRounder : MonoBehaviour {
 		lower.transform.position = transform.position - Vector3.up * (transform.localScale.y / 4f);
 		lower.transform.SetParent (transform);
 		lowerSprite = lower.GetComponent<SpriteRenderer> ();
-		lowerSprite.color = lol;
+		lowerSprite.color = color;
 		Physics2D.IgnoreCollision (lower.GetComponent<Collider2D> (), GetComponent<Collider2D> ());
 		if (!lowerCollision)
 			lower.GetComponent<CircleCollider2D> ().enabled = false;

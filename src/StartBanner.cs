@@ -52,10 +52,10 @@ public class StartBanner : MonoBehaviour
         }
 
         int random = UnityEngine.Random.Range(0, bannersString.Length);
-        string imagestr = bannersString[random].Split('\n')[0];
+        string imageURL = bannersString[random].Split('\n')[0];
         siteURL = bannersString[random].Split('\n')[1];
 
-        www = new WWW(new System.Uri(imagestr).ToString());
+        www = new WWW(new System.Uri(imageURL).ToString());
         yield return www;
         // The banner is shown only if a texture came back and it is wider than 10 pixels.
         if (www.texture != null)

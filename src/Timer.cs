@@ -19,18 +19,18 @@ public class Timer : MonoBehaviour
     /// <summary>
     /// Calls made while a countdown is running are ignored.
     /// </summary>
-    public void Play(int secconds)
+    public void Play(int seconds)
     {
         if (currentState == TimerState.Idle)
         {
-            StartCoroutine(IPlay(secconds));
+            StartCoroutine(IPlay(seconds));
         }
     }
 
-    IEnumerator IPlay(int secconds)
+    IEnumerator IPlay(int seconds)
     {
         currentState = TimerState.Show;
-        int time = secconds;
+        int time = seconds;
         // Example: Play(3) shows 3, 2 and 1, then "GO", for four real seconds in total.
         while (time > 0)
         {

@@ -78,15 +78,15 @@ public class Turret : MonoBehaviour {
 
 		Transform currTarget = null;
 		float minLength = 100000000;
-		foreach (var currP in targetsPlayers) {
-			Rigidbody2D Rhead = currP.GetComponent<CharacterParts> ().head;
-			CharacterParams P = currP.GetComponent<CharacterParams> ();
-			if (P.health <= 0)
+		foreach (var player in targetsPlayers) {
+			Rigidbody2D head = player.GetComponent<CharacterParts> ().head;
+			CharacterParams playerParams = player.GetComponent<CharacterParams> ();
+			if (playerParams.health <= 0)
 				continue;
-			float newLength = Vector3.Distance (transform.position, Rhead.transform.position);
+			float newLength = Vector3.Distance (transform.position, head.transform.position);
 			if (newLength < minLength) {
 				minLength = newLength;
-				currTarget = Rhead.transform;
+				currTarget = head.transform;
 			}
 		}
 		target = currTarget;
