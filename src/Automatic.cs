@@ -135,7 +135,7 @@ public class Automatic : Weapon
             // The world position is kept while parenting, but it is replaced by the offset on the
             // next line, so only the rotation carries over.
             transform.SetParent(parts.rightHandUpper.transform, true); //Set parent
-            transform.localPosition = new Vector3(offset.x, offset.y, offset.z); //Offset
+            transform.localPosition = offset; //Offset
             // Kinematic, so the gun follows the hand instead of falling under physics.
             GetComponent<Rigidbody2D>().isKinematic = true; //Turn off physics
             // The upper right hand body that receives the recoil force in Shoot.

@@ -46,10 +46,10 @@ public class BodyPart : MonoBehaviour {
 			return;
 		// Shifting 1 by the layer index gives that layer's mask bit; for example, layer 8 gives
 		// 256.
-		if ((1 << collision.gameObject.layer & ((int)charParams.worldLayers)) != 0) {
+		if ((1 << collision.gameObject.layer & charParams.worldLayers) != 0) {
 			charController.allowJump = true;
 		} 
-		if ((1 << collision.gameObject.layer & ((int)charParams.damagedLayers)) != 0) {
+		if ((1 << collision.gameObject.layer & charParams.damagedLayers) != 0) {
 			// Bodies slower than 20 units per second do no damage.
 			if (collision.rigidbody.velocity.magnitude < 20)
 				return;

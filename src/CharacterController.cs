@@ -132,7 +132,7 @@ public class CharacterController : MonoBehaviour
 
 
         GameObject jump = PoolManager.SpawnObject((GameObject)Resources.Load("Effects/Jump"));
-        jump.transform.position = (Vector3)(charParts.head.position + Vector2.down * 2.0f);
+        jump.transform.position = charParts.head.position + Vector2.down * 2.0f;
         jump.transform.eulerAngles = new Vector3(-90.0f, 0, 0);
     }
 
@@ -145,7 +145,7 @@ public class CharacterController : MonoBehaviour
             jumpDelay   = 0.0f;
 
             GameObject jump = PoolManager.SpawnObject((GameObject)Resources.Load("Effects/Jump"));
-            jump.transform.position = (Vector3)(charParts.head.position + Vector2.down * 2.0f);
+            jump.transform.position = charParts.head.position + Vector2.down * 2.0f;
             jump.transform.eulerAngles = new Vector3(-90.0f, 0, 0);
         }
     }

@@ -86,7 +86,7 @@ public class CharacterWeapons : MonoBehaviour
 
         if(charController.isAI && target == null)
         {
-            GameObject p  = players[UnityEngine.Random.Range(0, players.Length)];
+            GameObject p  = players[Random.Range(0, players.Length)];
             CharacterParams entityData = p.GetComponent<CharacterParams>();
 
             if(p.gameObject == this.gameObject)
@@ -105,7 +105,6 @@ public class CharacterWeapons : MonoBehaviour
             if(!charController.isAI)
             {
                 GameObject p = null;
-                CharacterParams enet = null;
                 GameObject nearestHead = null;
 
                 float minDistance = 10000.0f;
@@ -122,13 +121,12 @@ public class CharacterWeapons : MonoBehaviour
 
                     Rigidbody2D head = entity.GetComponent<CharacterParts>().head;
 
-                    float distance = UnityEngine.Vector3.Distance(transform.position, head.transform.position);
+                    float distance = Vector3.Distance(transform.position, head.transform.position);
 
                     if(distance < minDistance)
                     {
                         minDistance = distance;
                         p = entity.gameObject;
-                        enet = entityData;
                         nearestHead = head.gameObject;
                     }
                 }

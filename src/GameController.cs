@@ -43,7 +43,7 @@ public class GameController : MonoBehaviour
 
     public GameController()
     {
-        GameController.instance = this;
+        instance = this;
     }
 
     void Awake()
@@ -133,7 +133,7 @@ public class GameController : MonoBehaviour
     {
         if (currentState == GameState.InGame)
         {
-            gameTimer.text = string.Format("{0}:{1:00}", ((int)(30 - gameTime) / 60), (int)(30 - gameTime) % 60);
+            gameTimer.text = string.Format("{0}:{1:00}", (int)(30 - gameTime) / 60, (int)(30 - gameTime) % 60);
             gameTime += Time.deltaTime;
 
             if (gameTime >= 30)

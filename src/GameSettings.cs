@@ -115,20 +115,20 @@ public class GameSettings : MonoBehaviour
 
     public void LoadSettings()
     {
-        blood = PlayerPrefs.GetInt("blood") == 1 ? true : false;
-        bulletTime = PlayerPrefs.GetInt("bulletTime") == 1 ? true : false;
-        rain = PlayerPrefs.GetInt("rain") == 1 ? true : false;
-        xRay = PlayerPrefs.GetInt("xRay") == 1 ? true : false;
+        blood = PlayerPrefs.GetInt("blood") == 1;
+        bulletTime = PlayerPrefs.GetInt("bulletTime") == 1;
+        rain = PlayerPrefs.GetInt("rain") == 1;
+        xRay = PlayerPrefs.GetInt("xRay") == 1;
         difficult = PlayerPrefs.GetInt("difficult");
         language = PlayerPrefs.GetInt("language");
 
-        hqBlood = PlayerPrefs.GetInt("hqBlood") == 1 ? true : false;
-        hqWater = PlayerPrefs.GetInt("hqWater") == 1 ? true : false;
-        postProcessing = PlayerPrefs.GetInt("postProcessing") == 1 ? true : false;
-        volumetricLight = PlayerPrefs.GetInt("volumetricLight") == 1 ? true : false;
-        effects = PlayerPrefs.GetInt("effects") == 1 ? true : false;
-        blur = PlayerPrefs.GetInt("blur") == 1 ? true : false;
-        fullScreen = PlayerPrefs.GetInt("fullscreen") == 1 ? true : false;
+        hqBlood = PlayerPrefs.GetInt("hqBlood") == 1;
+        hqWater = PlayerPrefs.GetInt("hqWater") == 1;
+        postProcessing = PlayerPrefs.GetInt("postProcessing") == 1;
+        volumetricLight = PlayerPrefs.GetInt("volumetricLight") == 1;
+        effects = PlayerPrefs.GetInt("effects") == 1;
+        blur = PlayerPrefs.GetInt("blur") == 1;
+        fullScreen = PlayerPrefs.GetInt("fullscreen") == 1;
         resolution = PlayerPrefs.GetInt("resolution");
         masterVolume = PlayerPrefs.GetFloat("masterVolume");
         musicVolume = PlayerPrefs.GetFloat("musicVolume");
@@ -146,7 +146,7 @@ public class GameSettings : MonoBehaviour
             bulletTimeUI.isOn = bulletTime;
             rainUI.isOn = rain;
             xRayUI.isOn = xRay;
-            difficultUI.value = (int)difficult;
+            difficultUI.value = difficult;
             languageUI.value = language;
 
             hqBloodUI.isOn = hqBlood;

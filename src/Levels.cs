@@ -26,14 +26,12 @@ public class Levels : MonoBehaviour {
 	}
 
 	public void CloseLevels () {
-		int l1 = levelsContent.transform.childCount;
-		for (int i = 0; i < l1; i++) {
+		for (int i = 0; i < levelsContent.transform.childCount; i++) {
 			Transform currL = levelsContent.transform.GetChild (i);
 			currL.GetComponent<Button>().interactable = false;
 		}
 
-		int l2 = halloweenLevels.transform.childCount;
-		for (int i = 0; i < l2; i++) {
+		for (int i = 0; i < halloweenLevels.transform.childCount; i++) {
 			Transform currL = halloweenLevels.transform.GetChild (i);
 			currL.GetComponent<Button> ().interactable = false;
 		}

@@ -16,7 +16,7 @@ public class ScreenShoot : MonoBehaviour {
 		RenderTexture renderTexture = new RenderTexture (lWidth, lHeight, 32);
 		camera.targetTexture = renderTexture;
 
-		UnityEngine.Texture2D texScreenShot = new Texture2D (lWidth, lHeight, TextureFormat.ARGB32, false);
+		Texture2D texScreenShot = new Texture2D (lWidth, lHeight, TextureFormat.ARGB32, false);
 
 		camera.Render ();
 		RenderTexture.active = renderTexture;
@@ -30,7 +30,7 @@ public class ScreenShoot : MonoBehaviour {
 	}
 
 	public static Texture2D SaveScreenshotToFile (string fileName) {
-		Texture2D texture = ScreenShoot.Screenshot ();
+		Texture2D texture = Screenshot ();
 		byte[] bytes = texture.EncodeToPNG ();
 		File.WriteAllBytes (fileName, bytes);
 		return texture;

@@ -45,7 +45,7 @@ public class StartBanner : MonoBehaviour
         string str = System.Text.Encoding.UTF8.GetString(www.bytes, 0, www.bytes.Length - 3);
         // Each entry is separated by "---"; empty pieces are dropped and each piece is trimmed, so
         // the first line of an entry starts at index 0.
-        string[] bannersString = str.Split(new string[] { "---" }, System.StringSplitOptions.RemoveEmptyEntries);
+        string[] bannersString = str.Split(new string[] { "---" }, StringSplitOptions.RemoveEmptyEntries);
         for (int i = 0; i < bannersString.Length; i++)
         {
             bannersString[i] = bannersString[i].Trim();
@@ -55,7 +55,7 @@ public class StartBanner : MonoBehaviour
         string imageURL = bannersString[random].Split('\n')[0];
         siteURL = bannersString[random].Split('\n')[1];
 
-        www = new WWW(new System.Uri(imageURL).ToString());
+        www = new WWW(new Uri(imageURL).ToString());
         yield return www;
         // The banner is shown only if a texture came back and it is wider than 10 pixels.
         if (www.texture != null)
