@@ -9,7 +9,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using GoogleMobileAds.Api;
 
-public class AdmobHelper : MonoBehaviour {private const string appId = "ca-app-pub-0000000000000000~0000000000";		// App ID
+public class AdmobHelper : MonoBehaviour {
+	private const string appId = "ca-app-pub-0000000000000000~0000000000";		// App ID
 	private const string adBlock = "ca-app-pub-0000000000000000/0000000001";	// Блок рекламы весь экран
 	private const string videoBlock = "ca-app-pub-0000000000000000/0000000002";// Блок видео
 	private const string banner = "ca-app-pub-0000000000000000/0000000003";	// Блок баннера
