@@ -89,19 +89,11 @@ public class Automatic : Weapon
         // Stops the new bullet from hitting the gun's own collider at the muzzle.
         Physics2D.IgnoreCollision(rb.GetComponent<Collider2D>(), GetComponent<Collider2D>());
         //Force:
-        if (transform.localScale.x > 0)
-        {
-            // A positive x scale means the gun faces right, so the force goes along
-            // transform.right; a negative scale sends it the other way.
-            rb.AddForce(transform.right * bulletSpeed);
-        }
-        else
-        {
-            rb.AddForce(-transform.right * bulletSpeed);
-        }
-
-        // The direction of the bullet force: the recoil goes against it and the bullet turns along it.
+        // A positive x scale means the gun faces right, so the force goes along transform.right; a
+        // negative scale sends it the other way. The recoil goes against it and the bullet turns
+        // along it.
         Vector3 diff = transform.localScale.x > 0 ? transform.right : -transform.right; //Bullet rotation
+        rb.AddForce(diff * bulletSpeed);
 
         //Recoil:
         parentRb.AddForce((-diff + Vector3.up) * recoil); //Add hand force

@@ -57,13 +57,8 @@ public class Turret : MonoBehaviour {
 		Rigidbody2D rig = bullet.GetComponent<Rigidbody2D> ();
 		Physics2D.IgnoreCollision (rig.GetComponent<Collider2D> (), GetComponent<Collider2D> ());
 
-		if (transform.localScale.x > 0) {
-			rig.AddForce (-shootingPos.up * bulletSpeed);
-		} else {
-			rig.AddForce (shootingPos.up * bulletSpeed);
-		}
-
 		Vector3 dif = transform.localScale.x > 0 ? -shootingPos.up : shootingPos.up;
+		rig.AddForce (dif * bulletSpeed);
 		float rotation_z = Mathf.Atan2 (dif.y, dif.x) * Mathf.Rad2Deg;
 
 		rig.transform.rotation = Quaternion.AngleAxis (rotation_z, Vector3.forward);
