@@ -283,10 +283,7 @@ namespace UnityEngine
             go.transform.localScale = source.localScale;
             foreach (Component c in source.gameObject.components.Skip(1))
             {
-                var component = (Component)Activator.CreateInstance(c.GetType(), true);
-                component.gameObject = go;
-                go.components.Add(component);
-                map[c] = component;
+                map[c] = go.AddComponent(c.GetType());
             }
             foreach (Transform child in source.children)
             {
